@@ -97,7 +97,7 @@ namespace CyveVel.Publisher.PublisingAgent.Extension
         /// <summary>
         /// Lets callers build a reply envelope in the same format as outgoing requests.
         /// </summary>
-        public static RequestResponseModel ReturnResponse(dynamic model, bool encrypt = true)
+        public static RequestResponseModel ReturnResponse(this object model, bool encrypt = true)
         {
             var response = MakeRequestResponseObject(model, encrypt);
             return response;

@@ -16,7 +16,7 @@ namespace CyveVel.Services.SI.ConfigUtility.Helpers
         /// only after a restart; an empty path makes every query method log and fail without
         /// touching the database.
         /// </summary>
-        private static string installPath = RegistryHelper.GetSentItemDatabaseFilePath();
+        private static string installPath = CyveVel.Common.Shared.Helpers.RegistryHelper.GetSentItemDatabaseFilePath();
         public static string DbAddress = "Data Source=" + installPath + ";Version=3;New=True;Compress=True;Read Only= False;datetimeformat=CurrentCulture";
 
         /// <summary>

@@ -1,0 +1,5 @@
+namespace CyveVel.Services.SI.ConfigUtility;
+
+public partial class Configurations : Form
+{
+}

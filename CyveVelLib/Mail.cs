@@ -1,0 +1,6 @@
+namespace CyveVelLib;
+
+public class Mail
+{
+    public string Sender { get; set; }
+}
