@@ -4,7 +4,7 @@
 set -uo pipefail
 cd "$(dirname "$0")"
 source ./env.sh test
-dotnet build CyveVel.sln -v q -nologo || exit 1
+dotnet build CyveVel.sln -v q -nologo -clp:ErrorsOnly || exit 1
 start_stand_ins
 xvfb-run -a dotnet test tests/CyveVel.Tests/CyveVel.Tests.csproj --no-build -nologo --logger "trx;LogFileName=results.trx" --results-directory "$RUN_DIR/results" "$@"
 status=$?
