@@ -3,10 +3,10 @@ using System.Runtime.InteropServices;
 
 namespace CyveVel.Publisher.ConfigUtility.Forms;
 
-public partial class TempForm : Form
+public partial class EntityConfigurationForm : Form
 {
     #region Constructor
-    public TempForm()
+    public EntityConfigurationForm()
     {
         InitializeComponent();
     }

@@ -1,6 +1,6 @@
 namespace CyveVel.Publisher.ConfigUtility.Forms
 {
-    partial class TempForm
+    partial class EntityConfigurationForm
     {
         private System.ComponentModel.IContainer components = null;
         private Panel panel1;
