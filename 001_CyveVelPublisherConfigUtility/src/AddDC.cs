@@ -1,5 +1,5 @@
 using CyveVel.Publisher.ConfigUtility.Configurations;
-using CyveVel.Publisher.ConfigUtility.Helpers;
+using CyveVel.Services.SI.ConfigUtility.Helpers;
 using System;
 using System.ComponentModel;
 using System.Drawing;

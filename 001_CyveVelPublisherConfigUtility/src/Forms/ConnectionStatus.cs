@@ -1,5 +1,5 @@
 using CyveVel.Common.Shared.Models;
-using CyveVel.Publisher.ConfigUtility.Helpers;
+using CyveVel.Services.SI.ConfigUtility.Helpers;
 using System;
 using System.Drawing;
 using System.IO;

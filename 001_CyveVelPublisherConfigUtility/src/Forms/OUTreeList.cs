@@ -1,4 +1,4 @@
-using CyveVel.Publisher.ConfigUtility.Helpers;
+using CyveVel.Services.SI.ConfigUtility.Helpers;
 using System;
 using System.DirectoryServices;
 using System.Windows.Forms;

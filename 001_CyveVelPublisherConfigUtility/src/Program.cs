@@ -1,0 +1,12 @@
+namespace CyveVel.Publisher.ConfigUtility;
+
+internal static class Program
+{
+    [STAThread]
+    private static void Main()
+    {
+        Application.EnableVisualStyles();
+        Application.SetCompatibleTextRenderingDefault(false);
+        Application.Run(new EntityConfigurationForm());
+    }
+}
