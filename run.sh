@@ -1,0 +1,43 @@
+#!/usr/bin/env bash
+# Starts a program with its registry values, database and stand-ins; the run's files live in .run/run.
+# Usage: ./run.sh sentitems-utility
+set -uo pipefail
+cd "$(dirname "$0")"
+source ./env.sh run
+
+# Writes string values into Mono's file-backed registry: one folder per key (lower case) under
+# $MONO_REGISTRY_PATH/LocalMachine, the key's values in values.xml; other values of the key stay.
+# Usage: write_key 'Software\X' Name=Value...
+write_key() {
+    local file="$MONO_REGISTRY_PATH/LocalMachine/$(tr 'A-Z\\' 'a-z/' <<<"$1")/values.xml" xml pair value
+    shift
+    mkdir -p "$(dirname "$file")"
+    xml=$(cat "$file" 2>/dev/null || echo "<values>")
+    xml="${xml%</values>*}"
+    for pair in "$@"; do
+        value="${pair#*=}"; value="${value//&/\&amp;}"; value="${value//</\&lt;}"; value="${value//>/\&gt;}"
+        xml=$(sed -z "s|<value name=\"${pair%%=*}\"[^<]*</value>\n||" <<<"$xml")
+        xml+=$'\n'"<value name=\"${pair%%=*}\" type=\"string\">$value</value>"
+    done
+    printf '%s\n</values>\n' "$xml" >"$file"
+}
+
+case "${1:-}" in
+sentitems-utility)
+    project=003_CyveVelServicesSIConfigUtility
+    dotnet build $project/CyveVel.Services.SI.ConfigUtility.csproj -v q -nologo -clp:ErrorsOnly || exit 1
+    database="$RUN_DIR/sentitems.db"
+    write_key 'Software\CyveVel\Sent Items' "DatabasePath=$database" "InstallPath=$RUN_DIR/" BuildNo=1.0.0 \
+        "ReleaseDate=$(git log -1 --format=%cs)" "MultipleEntities=${MULTIPLE_ENTITIES:-1}"
+    write_key 'Software\CyveVel\Agent' "LogPath=$RUN_DIR/logs"
+    [ -f "$database" ] || sqlite3 "$database" <$project/src/Database/SentItemsDatabase.sql || exit 1
+    start_stand_ins
+    trap stop_stand_ins EXIT
+    exe=$project/bin/Debug/net48/CyveVel.Services.SI.ConfigUtility.exe
+    if [ -n "${DISPLAY:-}" ]; then mono "$exe"; else xvfb-run -a mono "$exe"; fi
+    ;;
+*)
+    echo "usage: $0 sentitems-utility" >&2
+    exit 2
+    ;;
+esac
