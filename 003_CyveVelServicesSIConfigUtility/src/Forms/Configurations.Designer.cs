@@ -71,7 +71,7 @@ namespace CyveVel.Services.SI.ConfigUtility
             pnlMain.Dock = DockStyle.Fill;
             pnlMain.Location = new Point(0, 0);
             pnlMain.Name = "pnlMain";
-            pnlMain.Size = new Size(520, 300);
+            pnlMain.Size = new Size(520, 320);
             pnlMain.TabIndex = 0;
             // 
             // lblVersion
@@ -212,7 +212,7 @@ namespace CyveVel.Services.SI.ConfigUtility
             // 
             AutoScaleDimensions = new SizeF(7F, 15F);
             AutoScaleMode = AutoScaleMode.Font;
-            ClientSize = new Size(520, 300);
+            ClientSize = new Size(520, 320);
             Controls.Add(pnlMain);
             FormBorderStyle = FormBorderStyle.FixedSingle;
             MaximizeBox = false;
