@@ -105,18 +105,14 @@ app.MapPost("/stub/command/{name}", async (string name, int? entityId, HttpReque
                 break;
         }
         var opened = reply == null ? null : StubState.Open(reply, entity?.SenderKey);
-        Console.WriteLine($"command {name} -> {connectionId} {(reply == null ? "sent" : "reply " + opened.ToString(Formatting.None))}");
+        Console.WriteLine($"command {name} -> {connectionId} {(reply == null ? "sent" : "reply " + opened?.ToString(Formatting.None))}");
         return reply == null ? Json(new { sent = true }) : Json(new { reply = opened });
-    }
-    catch (OperationCanceledException)
-    {
-        Console.WriteLine($"command {name} -> {connectionId} no answer within 60 s");
-        return Json(new { error = "the agent did not answer within 60 s" }, 504);
     }
     catch (Exception ex)
     {
-        Console.WriteLine($"command {name} -> {connectionId} failed: {ex.Message}");
-        return Json(new { error = ex.Message }, 502);
+        var error = timeout.IsCancellationRequested ? "the agent did not answer within 60 s" : ex.Message;
+        Console.WriteLine($"command {name} -> {connectionId} failed: {error}");
+        return Json(new { error }, timeout.IsCancellationRequested ? 504 : 502);
     }
 });
 
