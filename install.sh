@@ -3,4 +3,4 @@
 set -euo pipefail
 export DEBIAN_FRONTEND=noninteractive
 apt-get update -qq
-apt-get install -y -qq mono-complete xvfb xauth slapd ldap-utils sqlite3 >/dev/null
+apt-get install -y -qq mono-complete xvfb xauth slapd ldap-utils sqlite3 curl >/dev/null
