@@ -7,7 +7,7 @@ namespace CyveVel.Tests.ControlServer;
 /// The utility path of the agent's hub client against the control-server stand-in: connect with
 /// a token, authenticate it and read the TokenAuthenticationResponse the listener stores.
 /// </summary>
-[Collection("HubClient")]
+[Collection("Agent")]
 public class HubAuthenticationTests
 {
     [Fact]
