@@ -122,7 +122,7 @@ public class ConfigurationsTests
     {
         Window("Fabrikam", Url, ServerToken(2)).SaveEntity();
         int Closed() => JArray.Parse(Http.GetStringAsync(Url + "/stub/calls").Result).Count(c =>
-            (string)c["method"] == "POST sentItems/auditLog" && (int)c["entityId"] == 2 && c["payload"].ToString().Contains("ApplicationClosed"));
+            (string)c["method"] == "POST sentItems/auditLog" && (int?)c["entityId"] == 2 && c["payload"].ToString().Contains("ApplicationClosed"));
         var before = Closed();
         SI.AuditLogHelper.ApplicationStart();
         SI.AuditLogHelper.ApplicationClosed();
