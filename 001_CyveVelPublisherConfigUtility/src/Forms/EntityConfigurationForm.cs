@@ -24,7 +24,7 @@ public partial class EntityConfigurationForm : Form
         InitializeComponent();
         Load += EntityConfigurationForm_Load;
         btnAddDC.Click += btnAddDC_Click;
-        listViewDomainControllers.DoubleClick += listViewDomainControllers_DoubleClick;
+        listViewDomainControllers.ItemActivate += listViewDomainControllers_ItemActivate;
         btnSelectOU.Click += btnSelectOU_Click;
         btnValidateJWT.Click += btnValidateJWT_Click;
         btnSave.Click += btnSave_Click;
@@ -69,9 +69,10 @@ public partial class EntityConfigurationForm : Form
     }
 
     /// <summary>
-    /// Opens the double-clicked controller in AddDC and puts what it passes back in its place.
+    /// Opens the activated (double-clicked) controller in AddDC and puts what it passes back in
+    /// its place.
     /// </summary>
-    private void listViewDomainControllers_DoubleClick(object sender, EventArgs e)
+    private void listViewDomainControllers_ItemActivate(object sender, EventArgs e)
     {
         var row = listViewDomainControllers.SelectedItems[0];
         DCInfo = null;
