@@ -1,42 +1,25 @@
 #!/usr/bin/env bash
-# Starts a program with its registry values, databases and stand-ins, all in .run/run.
-# Usage: ./run.sh agent
+# Starts a program with its registry values, database and stand-ins; the run's files live in .run/run.
+# Usage: ./run.sh agent | sentitems-utility
 set -uo pipefail
 cd "$(dirname "$0")"
 source ./env.sh run
 
-AGENT_BIN=002_CyveVelPublisherPublisingAgent/bin/Debug/net48
-AGENT_SCHEMA=002_CyveVelPublisherPublisingAgent/src/Database/AgentDatabase.sql
-AGENT_DIR="$RUN_DIR/agent"
-AGENT_DB="$AGENT_DIR/agent.db"
-
-build() {
-    dotnet build CyveVel.sln -v q -nologo -clp:ErrorsOnly
-}
-
-xml_escape() {
-    printf '%s' "$1" | sed -e 's/&/\&amp;/g' -e 's/</\&lt;/g' -e 's/>/\&gt;/g' -e 's/"/\&quot;/g' -e "s/'/\\&apos;/g"
-}
-
-# write_registry 'Software\CyveVel\Agent' Name=value ... : the string values of one HKLM key,
-# written as Mono's file-backed registry keeps them
-# ($MONO_REGISTRY_PATH/LocalMachine/<key path in lower case>/values.xml); replaces the key's values.
-write_registry() {
-    local dir="$MONO_REGISTRY_PATH/LocalMachine/$(printf '%s' "$1" | tr '\\' '/' | tr '[:upper:]' '[:lower:]')"
+# Writes string values into Mono's file-backed registry: one folder per key (lower case) under
+# $MONO_REGISTRY_PATH/LocalMachine, the key's values in values.xml; other values of the key stay.
+# Usage: write_key 'Software\X' Name=Value...
+write_key() {
+    local file="$MONO_REGISTRY_PATH/LocalMachine/$(tr 'A-Z\\' 'a-z/' <<<"$1")/values.xml" xml pair value
     shift
-    mkdir -p "$dir"
-    {
-        echo "<values>"
-        for pair in "$@"; do
-            printf '<value name="%s"\ntype="string">%s</value>\n' "$(xml_escape "${pair%%=*}")" "$(xml_escape "${pair#*=}")"
-        done
-        echo "</values>"
-    } > "$dir/values.xml"
-}
-
-# create_database FILE SCHEMA: creates the database from the schema unless it exists.
-create_database() {
-    [ -f "$1" ] || sqlite3 "$1" < "$2"
+    mkdir -p "$(dirname "$file")"
+    xml=$(cat "$file" 2>/dev/null || echo "<values>")
+    xml="${xml%</values>*}"
+    for pair in "$@"; do
+        value="${pair#*=}"; value="${value//&/\&amp;}"; value="${value//</\&lt;}"; value="${value//>/\&gt;}"
+        xml=$(sed -z "s|<value name=\"${pair%%=*}\"[^<]*</value>\n||" <<<"$xml")
+        xml+=$'\n'"<value name=\"${pair%%=*}\" type=\"string\">$value</value>"
+    done
+    printf '%s\n</values>\n' "$xml" >"$file"
 }
 
 # SQL string literal of $1 (single quotes doubled).
@@ -44,15 +27,17 @@ sql_quote() {
     printf "'%s'" "${1//\'/\'\'}"
 }
 
+AGENT_DB="$RUN_DIR/agent/agent.db"
+
+# The agent's registry values and its database (created from the shipped schema if missing).
 setup_agent() {
-    mkdir -p "$AGENT_DIR/logs" "$AGENT_DIR/Dump"
-    create_database "$AGENT_DB" "$AGENT_SCHEMA" || return 1
-    write_registry 'Software\CyveVel\Agent' DatabasePath="$AGENT_DB" LogFolder="$AGENT_DIR/logs" \
-        LogPath="$AGENT_DIR/logs" InstallPath="$AGENT_DIR/" SyncNow=1
+    mkdir -p "$RUN_DIR/agent/logs" "$RUN_DIR/agent/Dump"
+    write_key 'Software\CyveVel\Agent' "DatabasePath=$AGENT_DB" "LogFolder=$RUN_DIR/agent/logs" \
+        "LogPath=$RUN_DIR/agent/logs" "InstallPath=$RUN_DIR/agent/" SyncNow=1
+    [ -f "$AGENT_DB" ] || sqlite3 "$AGENT_DB" <002_CyveVelPublisherPublisingAgent/src/Database/AgentDatabase.sql
 }
 
-# store_agent_entity ENTITY_ID: the entity's token and DC settings from the control-server
-# stand-in, stored in the agent database.
+# Stores a fresh token of entity $1 and its DC settings from the control-server stand-in in the agent database.
 store_agent_entity() {
     local token dc
     token=$(curl -fsS "$CONTROL_SERVER_URL/stub/token/$1") || return 1
@@ -61,16 +46,29 @@ store_agent_entity() {
 }
 
 case "${1:-}" in
-    agent)
-        build || exit 1
-        setup_agent || exit 1
-        trap stop_stand_ins EXIT
-        start_stand_ins || exit 1
-        store_agent_entity 1 || exit 1
-        (cd "$AGENT_BIN" && mono CyveVel.Publisher.PublisingAgent.exe)
-        ;;
-    *)
-        echo "usage: $0 agent" >&2
-        exit 2
-        ;;
+agent)
+    dotnet build CyveVel.sln -v q -nologo -clp:ErrorsOnly || exit 1
+    setup_agent || exit 1
+    trap stop_stand_ins EXIT
+    start_stand_ins || exit 1
+    store_agent_entity 1 || exit 1
+    (cd 002_CyveVelPublisherPublisingAgent/bin/Debug/net48 && mono CyveVel.Publisher.PublisingAgent.exe)
+    ;;
+sentitems-utility)
+    project=003_CyveVelServicesSIConfigUtility
+    dotnet build $project/CyveVel.Services.SI.ConfigUtility.csproj -v q -nologo -clp:ErrorsOnly || exit 1
+    database="$RUN_DIR/sentitems.db"
+    write_key 'Software\CyveVel\Sent Items' "DatabasePath=$database" "InstallPath=$RUN_DIR/" BuildNo=1.0.0 \
+        "ReleaseDate=$(git log -1 --format=%cs)" "MultipleEntities=${MULTIPLE_ENTITIES:-1}"
+    write_key 'Software\CyveVel\Agent' "LogPath=$RUN_DIR/logs"
+    [ -f "$database" ] || sqlite3 "$database" <$project/src/Database/SentItemsDatabase.sql || exit 1
+    start_stand_ins
+    trap stop_stand_ins EXIT
+    exe=$project/bin/Debug/net48/CyveVel.Services.SI.ConfigUtility.exe
+    if [ -n "${DISPLAY:-}" ]; then mono "$exe"; else xvfb-run -a mono "$exe"; fi
+    ;;
+*)
+    echo "usage: $0 agent | sentitems-utility" >&2
+    exit 2
+    ;;
 esac
