@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts a program with its registry values, database and stand-ins; the run's files live in .run/run.
-# Usage: ./run.sh agent | sentitems-utility
+# Usage: ./run.sh agent | publisher-utility | sentitems-utility
 set -uo pipefail
 cd "$(dirname "$0")"
 source ./env.sh run
@@ -54,6 +54,15 @@ agent)
     store_agent_entity 1 || exit 1
     (cd 002_CyveVelPublisherPublisingAgent/bin/Debug/net48 && mono CyveVel.Publisher.PublisingAgent.exe)
     ;;
+publisher-utility)
+    dotnet build CyveVel.sln -v q -nologo -clp:ErrorsOnly || exit 1
+    setup_agent || exit 1
+    trap stop_stand_ins EXIT
+    start_stand_ins || exit 1
+    store_agent_entity 1 || exit 1
+    exe=001_CyveVelPublisherConfigUtility/bin/Debug/net48/CyveVel.Publisher.ConfigUtility.exe
+    if [ -n "${DISPLAY:-}" ]; then mono "$exe"; else xvfb-run -a mono "$exe"; fi
+    ;;
 sentitems-utility)
     project=003_CyveVelServicesSIConfigUtility
     dotnet build $project/CyveVel.Services.SI.ConfigUtility.csproj -v q -nologo -clp:ErrorsOnly || exit 1
@@ -68,7 +77,7 @@ sentitems-utility)
     if [ -n "${DISPLAY:-}" ]; then mono "$exe"; else xvfb-run -a mono "$exe"; fi
     ;;
 *)
-    echo "usage: $0 agent | sentitems-utility" >&2
+    echo "usage: $0 agent | publisher-utility | sentitems-utility" >&2
     exit 2
     ;;
 esac
