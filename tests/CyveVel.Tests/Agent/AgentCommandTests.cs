@@ -1,4 +1,5 @@
 using System.Data;
+using System.Reflection;
 using System.Text;
 using CyveVel.Common.Constants;
 using CyveVel.Common.Shared.Helpers;
@@ -15,9 +16,8 @@ using Newtonsoft.Json.Linq;
 namespace CyveVel.Tests.Agent;
 
 /// <summary>
-/// The agent's own commands, sent by the control-server stand-in to the agent of entity 1, which
-/// joins it as the worker does (stored token, ConnectToHub); results are read from the agent
-/// database, the replies and the stand-in's record of calls.
+/// The agent's commands, sent by the control-server stand-in to the agent of entity 1 joined as the
+/// worker joins (stored token, ConnectToHub); checked in the agent database, replies and calls.
 /// </summary>
 [Collection("Agent")]
 public class AgentCommandTests
@@ -103,7 +103,7 @@ public class AgentCommandTests
         Send("IsAgentAlive");
         Assert.Equal("0", Rows("select IsDebugEnabled from tblSetting"));
         Assert.Equal("4:0", Rows("select * from tblTextToHtmlSettings"));
-        TestEnvironment.Execute(TestEnvironment.AgentDatabase, "insert into tblMailboxes values ('x@contoso.test'); insert into tblBanners (ReferenceId) values (71)");
+        Execute("insert into tblMailboxes values ('x@contoso.test'); insert into tblBanners (ReferenceId) values (71)");
         Assert.True((bool)Send("PrepareForDisable")["IsSuccess"]);
         Assert.Equal("0:0:0:0", Rows("select IsSignatureStampingEnabled, (select count(*) from tblRules), (select count(*) from tblBanners), (select count(*) from tblMailboxes) from tblSetting"));
         Assert.Empty(JsonConvert.DeserializeObject<EmailDelimiter>(Rows("select JsonEmailDelimiter from tblSetting")).TextDelimiters);
@@ -169,16 +169,16 @@ public class AgentCommandTests
     public void WorkerPushes()
     {
         RegistryHelper.WriteKey("SyncNow", "1", CyveVelRegistry.AgentRegistryPath);
-        TestEnvironment.Execute(TestEnvironment.AgentDatabase, "insert into tblSentSignatures (RuleReferenceId, Sender, DateSent) values (501, 'a@contoso.test', '2026-12-14')");
+        Execute("insert into tblSentSignatures (RuleReferenceId, Sender, DateSent) values (501, 'a@contoso.test', '2026-12-14')");
         var debugFile = Path.Combine(TestEnvironment.Folder, "Dump", "Debug.eml");
         Directory.CreateDirectory(Path.GetDirectoryName(debugFile));
         File.WriteAllText(debugFile, "Subject: debug\r\n\r\n");
         Logger.LogAgentMessage("worker test", "WorkerPushes", true, true);
-        TestEnvironment.Execute(TestEnvironment.AgentDatabase, "update tblSetting set IsSignatureStampingEnabled=1");
+        Execute("update tblSetting set IsSignatureStampingEnabled=1");
         var service = new SignalRClientService(NullLogger<SignalRClientService>.Instance);
         var timers = new[] { "_timer", "_exceptionsTimer" }.Select(name => (System.Timers.Timer)typeof(SignalRClientService)
-            .GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(service)).ToArray();
-        // Error logs are pushed every 15 minutes; the test shortens that.
+            .GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service)).ToArray();
+        // Error logs are pushed every 15 minutes; shortened here.
         timers[1].Interval = 2000;
         service.StartAsync(CancellationToken.None).Wait();
         try
@@ -225,6 +225,8 @@ public class AgentCommandTests
         Assert.False(ClientExtension.InvokeAsyncEx<bool>(null, "VerifyOrganizationQuota", 3).Result);
         Assert.Contains("Hub Not Connected.", Rows("select Message from tblExceptions where MethodName in ('SendEx', 'InvokeAsyncEx')", ExceptionDb));
     }
+
+    private static void Execute(string sql) => TestEnvironment.Execute(TestEnvironment.AgentDatabase, sql);
 
     private static string ExceptionDb => TestEnvironment.LogFolder + "\\Exception.db";
 
