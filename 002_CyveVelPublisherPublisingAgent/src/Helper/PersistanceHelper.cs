@@ -16,8 +16,7 @@ namespace CyveVel.Publisher.PublisingAgent.Helper;
 /// <summary>
 /// The agent's database (schema in Database/AgentDatabase.sql): the single settings row of
 /// tblSetting, the published rules, conditions, banners, licences and mailboxes, and the sent
-/// signatures waiting to be pushed. Ids are ints, so queries interpolate them; every other value
-/// goes in as a parameter.
+/// signatures waiting to be pushed. Every value goes in as a parameter.
 /// </summary>
 public class PersistanceHelper
 {
@@ -180,7 +179,7 @@ public class PersistanceHelper
 
     public static bool CheckRuleExist(int referenceId)
     {
-        return HasRows($"Select ReferenceId from tblRules where ReferenceId={referenceId}");
+        return HasRows("Select ReferenceId from tblRules where ReferenceId=@Param1", referenceId);
     }
 
     public static bool InsertRule(int referenceId, int organizationReferenceId, string organization, bool isEnabled, int priority, bool isStopProcessing, bool isAppliedOnTop, bool isLogicalAND)
@@ -205,7 +204,7 @@ public class PersistanceHelper
     public static RuleDetailDto GetRule(int referenceId)
     {
         var rule = new RuleDetailDto();
-        DataTable dt = SQLiteHelper.ExecuteQuery($"Select * from tblRules where ReferenceId={referenceId}");
+        DataTable dt = Query("Select * from tblRules where ReferenceId=@Param1", referenceId);
         if (dt != null && dt.Rows.Count > 0)
         {
             DataRow dr = dt.Rows[0];
@@ -233,7 +232,7 @@ public class PersistanceHelper
     /// </summary>
     public static bool DeleteRule(int referenceId)
     {
-        return SQLiteHelper.ExecuteUpdateQuery($"Delete from tblRuleConditions where RuleReferenceId={referenceId}; Delete from tblRules where ReferenceId={referenceId}");
+        return Execute("Delete from tblRuleConditions where RuleReferenceId=@Param1; Delete from tblRules where ReferenceId=@Param1", referenceId);
     }
 
     public static void DeleteAllRules()
@@ -254,7 +253,7 @@ public class PersistanceHelper
 
     public static bool CheckRuleConditionExist(int referenceId)
     {
-        return HasRows($"Select ReferenceId from tblRuleConditions where ReferenceId={referenceId}");
+        return HasRows("Select ReferenceId from tblRuleConditions where ReferenceId=@Param1", referenceId);
     }
 
     public static bool InsertRuleCondition(int referenceId, int ruleReferenceId, string field, string @operator, string value, bool isException)
@@ -275,7 +274,7 @@ public class PersistanceHelper
 
     public static bool DeleteRuleCondition(int referenceId)
     {
-        return SQLiteHelper.ExecuteUpdateQuery($"Delete from tblRuleConditions where ReferenceId={referenceId}");
+        return Execute("Delete from tblRuleConditions where ReferenceId=@Param1", referenceId);
     }
 
     /// <summary>
@@ -283,7 +282,7 @@ public class PersistanceHelper
     /// </summary>
     public static bool DeleteAllConditionsForRule(int ruleReferenceId)
     {
-        return SQLiteHelper.ExecuteUpdateQuery($"Delete from tblRuleConditions where RuleReferenceId={ruleReferenceId}");
+        return Execute("Delete from tblRuleConditions where RuleReferenceId=@Param1", ruleReferenceId);
     }
 
     /// <summary>
@@ -325,7 +324,7 @@ public class PersistanceHelper
 
     public static bool CheckBanner(int referenceId)
     {
-        return HasRows($"Select ReferenceId from tblBanners where ReferenceId={referenceId}");
+        return HasRows("Select ReferenceId from tblBanners where ReferenceId=@Param1", referenceId);
     }
 
     public static bool AddBanner(PublishBannerDto banner)
@@ -343,7 +342,7 @@ public class PersistanceHelper
     /// </summary>
     public static bool DeleteBanner(int referenceId)
     {
-        return SQLiteHelper.ExecuteUpdateQuery($"Delete from tblBannerExceptions where BannerReferenceId={referenceId}; Delete from tblBanners where ReferenceId={referenceId}");
+        return Execute("Delete from tblBannerExceptions where BannerReferenceId=@Param1; Delete from tblBanners where ReferenceId=@Param1", referenceId);
     }
 
     public static void DeleteAllBanners()
@@ -353,7 +352,7 @@ public class PersistanceHelper
 
     public static void DeleteAllExceptionsForBanner(int bannerReferenceId)
     {
-        SQLiteHelper.ExecuteUpdateQuery($"Delete from tblBannerExceptions where BannerReferenceId={bannerReferenceId}");
+        Execute("Delete from tblBannerExceptions where BannerReferenceId=@Param1", bannerReferenceId);
     }
 
     public static void InsertBannerException(BannerExceptionDto bannerException)
@@ -466,14 +465,43 @@ public class PersistanceHelper
 
     public static void DeleteSentSignature(int id)
     {
-        SQLiteHelper.ExecuteUpdateQuery($"Delete from tblSentSignatures where Id={id}");
+        Execute("Delete from tblSentSignatures where Id=@Param1", id);
     }
 
     #endregion
 
-    private static bool HasRows(string query)
+    private static bool HasRows(string query, int id)
     {
-        DataTable dt = SQLiteHelper.ExecuteQuery(query);
+        DataTable dt = Query(query, id);
         return dt != null && dt.Rows.Count > 0;
+    }
+
+    /// <summary>
+    /// Runs a query whose only parameter, @Param1, is the id; null when it fails.
+    /// </summary>
+    private static DataTable Query(string query, int id)
+    {
+        try
+        {
+            using var conn = new SQLiteConnection(SQLiteHelper.DbAddress);
+            using var cmd = new SQLiteCommand(query, conn);
+            cmd.Parameters.Add(new SQLiteParameter("@Param1", id));
+            var dt = new DataTable();
+            using var adapter = new SQLiteDataAdapter(cmd);
+            adapter.Fill(dt);
+            return dt;
+        }
+        catch (Exception ex)
+        {
+            Logger.LogDBException("Query", "", query, ex.Message);
+            return null;
+        }
+    }
+
+    private static bool Execute(string query, int id)
+    {
+        var cmd = new SQLiteCommand(query);
+        cmd.Parameters.Add(new SQLiteParameter("@Param1", id));
+        return SQLiteHelper.ExecuteUpdateQuery(cmd);
     }
 }
