@@ -37,9 +37,11 @@ setup_agent() {
     [ -f "$AGENT_DB" ] || sqlite3 "$AGENT_DB" <002_CyveVelPublisherPublisingAgent/src/Database/AgentDatabase.sql
 }
 
-# Stores a fresh token of entity $1 and its DC settings from the control-server stand-in in the agent database.
+# Stores a fresh token of entity $1 and its DC settings from the control-server stand-in in the agent database,
+# unless a token is stored already (by an earlier run or by the configuration utility's Save).
 store_agent_entity() {
     local token dc
+    [ -z "$(sqlite3 "$AGENT_DB" "SELECT Token FROM tblSetting WHERE Id=1")" ] || return 0
     token=$(curl -fsS "$CONTROL_SERVER_URL/stub/token/$1") || return 1
     dc=$(curl -fsS "$CONTROL_SERVER_URL/stub/dcsettings/$1") || return 1
     sqlite3 "$AGENT_DB" "UPDATE tblSetting SET Token=$(sql_quote "$token"), DCSetting=$(sql_quote "$dc") WHERE Id=1"
