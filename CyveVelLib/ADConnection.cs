@@ -8,6 +8,15 @@ namespace CyveVelLib;
 internal static class ADConnection
 {
     /// <summary>
+    /// Under Mono, the entries, searchers and connections that were used, kept open instead of
+    /// disposed: there a disconnect (Dispose, or the connection's finalizer) aborts the reader thread
+    /// of Novell.Directory.Ldap, which races with that thread's own end on the server's close and
+    /// can end the process. Kept connections close when the server drops them (AD: after its idle
+    /// time). Null elsewhere.
+    /// </summary>
+    private static readonly List<object> Kept = Type.GetType("Mono.Runtime") != null ? new List<object>() : null;
+
+    /// <summary>
     /// The entry at dn (the top when empty) on the domain controller, bound with username (a DN
     /// under Mono) and password. A domain controller without a port gets the one AD uses: 389 for
     /// LDAP, 636 for LDAPS, 3268 and 3269 for the global catalog.
@@ -17,14 +26,42 @@ internal static class ADConnection
         bool ssl = string.Equals(securityType, "LDAPS", StringComparison.OrdinalIgnoreCase);
         string host = domainController.Contains(':') ? domainController
             : domainController + ":" + (isGCEnabled ? (ssl ? 3269 : 3268) : (ssl ? 636 : 389));
-        return new DirectoryEntry("LDAP://" + host + (string.IsNullOrEmpty(dn) ? "" : "/" + dn), username, password,
+        return new KeptEntry("LDAP://" + host + (string.IsNullOrEmpty(dn) ? "" : "/" + dn), username, password,
             ssl ? AuthenticationTypes.SecureSocketsLayer : AuthenticationTypes.None);
     }
 
     public static List<SearchResult> Search(DirectoryEntry root, string filter, SearchScope scope = SearchScope.Subtree)
     {
-        using var searcher = new DirectorySearcher(root, filter) { SearchScope = scope };
-        return searcher.FindAll().Cast<SearchResult>().ToList();
+        var searcher = new DirectorySearcher(root, filter) { SearchScope = scope };
+        try
+        {
+            return searcher.FindAll().Cast<SearchResult>().ToList();
+        }
+        finally
+        {
+            Release(searcher);
+        }
+    }
+
+    /// <summary>
+    /// Disposes the item, or under Mono keeps it (see Kept).
+    /// </summary>
+    public static void Release(IDisposable item)
+    {
+        if (Kept == null)
+        {
+            item.Dispose();
+            return;
+        }
+        Keep(item);
+    }
+
+    private static void Keep(object item)
+    {
+        lock (Kept)
+        {
+            Kept.Add(item);
+        }
     }
 
     /// <summary>
@@ -74,7 +111,28 @@ internal static class ADConnection
         }
         finally
         {
-            conn.Disconnect();
+            Keep(conn);
+        }
+    }
+
+    /// <summary>
+    /// A DirectoryEntry whose Dispose keeps it under Mono (see Kept).
+    /// </summary>
+    private sealed class KeptEntry : DirectoryEntry
+    {
+        public KeptEntry(string path, string username, string password, AuthenticationTypes authenticationType)
+            : base(path, username, password, authenticationType)
+        {
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (Kept == null || !disposing)
+            {
+                base.Dispose(disposing);
+                return;
+            }
+            Keep(this);
         }
     }
 }

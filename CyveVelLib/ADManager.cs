@@ -101,11 +101,13 @@ public static class ADManager
             }
         }
         using var ou = ADConnection.Entry(domainController, username, password, protocol, false, SplitOUs(organizationalUnits).FirstOrDefault());
-        using var group = ou.Children.Add("CN=" + groupName, "group");
+        // The new entry shares the connection of ou: under Mono disposing it would close that.
+        var group = ou.Children.Add("CN=" + groupName, "group");
         group.Properties["objectClass"].Value = "group";
         group.Properties["cn"].Value = groupName;
         group.Properties["sAMAccountName"].Value = groupName;
         group.CommitChanges();
+        ADConnection.Release(group);
         response.IsSuccess = true;
         return response;
     }
