@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts a program with its registry values, database and stand-ins; the run's files live in .run/run.
-# Usage: ./run.sh sentitems-utility
+# Usage: ./run.sh agent | sentitems-utility
 set -uo pipefail
 cd "$(dirname "$0")"
 source ./env.sh run
@@ -22,7 +22,38 @@ write_key() {
     printf '%s\n</values>\n' "$xml" >"$file"
 }
 
+# SQL string literal of $1 (single quotes doubled).
+sql_quote() {
+    printf "'%s'" "${1//\'/\'\'}"
+}
+
+AGENT_DB="$RUN_DIR/agent/agent.db"
+
+# The agent's registry values and its database (created from the shipped schema if missing).
+setup_agent() {
+    mkdir -p "$RUN_DIR/agent/logs" "$RUN_DIR/agent/Dump"
+    write_key 'Software\CyveVel\Agent' "DatabasePath=$AGENT_DB" "LogFolder=$RUN_DIR/agent/logs" \
+        "LogPath=$RUN_DIR/agent/logs" "InstallPath=$RUN_DIR/agent/" SyncNow=1
+    [ -f "$AGENT_DB" ] || sqlite3 "$AGENT_DB" <002_CyveVelPublisherPublisingAgent/src/Database/AgentDatabase.sql
+}
+
+# Stores a fresh token of entity $1 and its DC settings from the control-server stand-in in the agent database.
+store_agent_entity() {
+    local token dc
+    token=$(curl -fsS "$CONTROL_SERVER_URL/stub/token/$1") || return 1
+    dc=$(curl -fsS "$CONTROL_SERVER_URL/stub/dcsettings/$1") || return 1
+    sqlite3 "$AGENT_DB" "UPDATE tblSetting SET Token=$(sql_quote "$token"), DCSetting=$(sql_quote "$dc") WHERE Id=1"
+}
+
 case "${1:-}" in
+agent)
+    dotnet build CyveVel.sln -v q -nologo -clp:ErrorsOnly || exit 1
+    setup_agent || exit 1
+    trap stop_stand_ins EXIT
+    start_stand_ins || exit 1
+    store_agent_entity 1 || exit 1
+    (cd 002_CyveVelPublisherPublisingAgent/bin/Debug/net48 && mono CyveVel.Publisher.PublisingAgent.exe)
+    ;;
 sentitems-utility)
     project=003_CyveVelServicesSIConfigUtility
     dotnet build $project/CyveVel.Services.SI.ConfigUtility.csproj -v q -nologo -clp:ErrorsOnly || exit 1
@@ -37,7 +68,7 @@ sentitems-utility)
     if [ -n "${DISPLAY:-}" ]; then mono "$exe"; else xvfb-run -a mono "$exe"; fi
     ;;
 *)
-    echo "usage: $0 sentitems-utility" >&2
+    echo "usage: $0 agent | sentitems-utility" >&2
     exit 2
     ;;
 esac
