@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts a program with its registry values, database and stand-ins; the run's files live in .run/run.
-# Usage: ./run.sh agent | sentitems-utility
+# Usage: ./run.sh agent | publisher-utility | sentitems-utility
 set -uo pipefail
 cd "$(dirname "$0")"
 source ./env.sh run
@@ -37,9 +37,11 @@ setup_agent() {
     [ -f "$AGENT_DB" ] || sqlite3 "$AGENT_DB" <002_CyveVelPublisherPublisingAgent/src/Database/AgentDatabase.sql
 }
 
-# Stores a fresh token of entity $1 and its DC settings from the control-server stand-in in the agent database.
+# Stores a fresh token of entity $1 and its DC settings from the control-server stand-in in the agent database,
+# unless a token is stored already (by an earlier run or by the configuration utility's Save).
 store_agent_entity() {
     local token dc
+    [ -z "$(sqlite3 "$AGENT_DB" "SELECT Token FROM tblSetting WHERE Id=1")" ] || return 0
     token=$(curl -fsS "$CONTROL_SERVER_URL/stub/token/$1") || return 1
     dc=$(curl -fsS "$CONTROL_SERVER_URL/stub/dcsettings/$1") || return 1
     sqlite3 "$AGENT_DB" "UPDATE tblSetting SET Token=$(sql_quote "$token"), DCSetting=$(sql_quote "$dc") WHERE Id=1"
@@ -53,6 +55,15 @@ agent)
     start_stand_ins || exit 1
     store_agent_entity 1 || exit 1
     (cd 002_CyveVelPublisherPublisingAgent/bin/Debug/net48 && mono CyveVel.Publisher.PublisingAgent.exe)
+    ;;
+publisher-utility)
+    dotnet build CyveVel.sln -v q -nologo -clp:ErrorsOnly || exit 1
+    setup_agent || exit 1
+    trap stop_stand_ins EXIT
+    start_stand_ins || exit 1
+    store_agent_entity 1 || exit 1
+    exe=001_CyveVelPublisherConfigUtility/bin/Debug/net48/CyveVel.Publisher.ConfigUtility.exe
+    if [ -n "${DISPLAY:-}" ]; then mono "$exe"; else xvfb-run -a mono "$exe"; fi
     ;;
 sentitems-utility)
     project=003_CyveVelServicesSIConfigUtility
@@ -68,7 +79,7 @@ sentitems-utility)
     if [ -n "${DISPLAY:-}" ]; then mono "$exe"; else xvfb-run -a mono "$exe"; fi
     ;;
 *)
-    echo "usage: $0 agent | sentitems-utility" >&2
+    echo "usage: $0 agent | publisher-utility | sentitems-utility" >&2
     exit 2
     ;;
 esac
