@@ -47,9 +47,8 @@ public class RuleTests
     private static void Rules(string rules, string conditions)
     {
         TestEnvironment.Init();
-        var dcSetting = new HttpClient().GetStringAsync(TestEnvironment.ControlServerUrl + "/stub/dcsettings/1").Result;
-        TestEnvironment.Execute(TestEnvironment.AgentDatabase,
-            $"UPDATE tblSetting SET DCSetting = '{dcSetting.Replace("'", "''")}' WHERE Id = 1; DELETE FROM tblRules; DELETE FROM tblRuleConditions; " +
+        PersistanceHelper.UpdateDCSettings(new HttpClient().GetStringAsync(TestEnvironment.ControlServerUrl + "/stub/dcsettings/1").Result);
+        TestEnvironment.Execute(TestEnvironment.AgentDatabase, "DELETE FROM tblRules; DELETE FROM tblRuleConditions; " +
             $"INSERT INTO tblRules (ReferenceId, Type, IsEnabled, Priority, IsLogicalAND, IsStopProcessing, IsAppliedOnTop, SigHtml) VALUES {rules}; " +
             $"INSERT INTO tblRuleConditions (RuleReferenceId, Field, Operator, Value, IsException) VALUES {conditions};");
     }
