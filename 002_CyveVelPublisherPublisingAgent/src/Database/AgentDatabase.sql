@@ -76,7 +76,7 @@ CREATE TABLE IF NOT EXISTS tblTextToHtmlSettings (
     IsEnabled INTEGER NOT NULL DEFAULT 0
 );
 
--- SMTP addresses that no rule is applied to.
+-- The entity's exceptional SMTP addresses (UpdateExceptionalSMTPS).
 CREATE TABLE IF NOT EXISTS tblExceptionalSMTPs (
     SMTP TEXT PRIMARY KEY
 );
