@@ -1,6 +1,5 @@
 using System.Data;
 using System.Reflection;
-using System.Text;
 using CyveVel.Common.Constants;
 using CyveVel.Common.Shared.Helpers;
 using CyveVel.Common.Shared.Logger;
@@ -28,14 +27,7 @@ public class AgentCommandTests
 
     public AgentCommandTests()
     {
-        TestEnvironment.Init();
-        if (token == null)
-        {
-            SQLiteHelper.UpdateDB();
-            token = Http.GetStringAsync(Url + "/stub/token/1").Result;
-        }
-        PersistanceHelper.UpdateJwtToken(token);
-        Assert.True(HubClient.ConnectToHub(token, false).IsSuccess);
+        token = TestEnvironment.ConnectAgent();
         Http.DeleteAsync(Url + "/stub/calls").Wait();
     }
 
@@ -238,16 +230,7 @@ public class AgentCommandTests
 
     private static RuleConditionDto Condition(int id, int ruleId) => new() { ReferenceId = id, RuleReferenceId = ruleId, Field = "Sender", Operator = "Equals", Value = "a@contoso.test" };
 
-    /// <summary>
-    /// The agent's reply (null for commands without one). The agent handles commands in order, so
-    /// a command with a reply (IsAgentAlive) also waits for the ones sent before it.
-    /// </summary>
-    private static JToken Send(string name, object body = null)
-    {
-        var content = new StringContent(body == null ? "" : JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
-        var response = Http.PostAsync(Url + "/stub/command/" + name + "?entityId=1", content).Result;
-        return JObject.Parse(response.Content.ReadAsStringAsync().Result)["reply"];
-    }
+    private static JToken Send(string name, object body = null) => TestEnvironment.SendCommand(name, body);
 
     private static IEnumerable<JToken> Calls(string method) =>
         JArray.Parse(Http.GetStringAsync(Url + "/stub/calls").Result).Where(c => (string)c["method"] == method).Select(c => c["payload"]);

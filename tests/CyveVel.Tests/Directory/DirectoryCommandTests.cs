@@ -1,7 +1,4 @@
-using System.Text;
 using CyveVel.Publisher.PublisingAgent.Helper;
-using CyveVel.Publisher.PublisingAgent.HubClient;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 // Not CyveVel.Tests.Directory: that namespace would hide System.IO.Directory from the other tests.
@@ -15,16 +12,10 @@ namespace CyveVel.Tests.ActiveDirectory;
 [Collection("Agent")]
 public class DirectoryCommandTests
 {
-    private static readonly HttpClient Http = new();
-    private static string token;
-
     public DirectoryCommandTests()
     {
-        TestEnvironment.Init();
-        token ??= Http.GetStringAsync(TestEnvironment.ControlServerUrl + "/stub/token/1").Result;
-        PersistanceHelper.UpdateJwtToken(token);
-        Assert.True(PersistanceHelper.UpdateDCSettings(Http.GetStringAsync(TestEnvironment.ControlServerUrl + "/stub/dcsettings/1").Result));
-        Assert.True(HubClient.ConnectToHub(token, false).IsSuccess);
+        TestEnvironment.ConnectAgent();
+        TestEnvironment.StoreDCSettings();
     }
 
     [Fact]
@@ -132,12 +123,5 @@ public class DirectoryCommandTests
         Assert.NotNull((string)Send("GetSenderProperties", new { Sender = "alice@contoso.test", Thumbnail = false })["ErrorDetails"]);
     }
 
-    private static JToken Send(string command, object body)
-    {
-        var content = new StringContent(body == null ? "" : JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
-        var response = Http.PostAsync(TestEnvironment.ControlServerUrl + "/stub/command/" + command + "?entityId=1", content).Result;
-        var text = response.Content.ReadAsStringAsync().Result;
-        Assert.True(response.IsSuccessStatusCode, text);
-        return JObject.Parse(text)["reply"];
-    }
+    private static JToken Send(string command, object body) => TestEnvironment.SendCommand(command, body);
 }

@@ -23,12 +23,9 @@ public class EntityConfigurationFormTests
 
     public EntityConfigurationFormTests()
     {
-        TestEnvironment.Init();
-        using var http = new HttpClient();
-        token = http.GetStringAsync(TestEnvironment.ControlServerUrl + "/stub/token/1").Result;
+        token = TestEnvironment.StandIn("/stub/token/1");
         PersistanceHelper.UpdateJwtToken(token);
-        var dcSettings = http.GetStringAsync(TestEnvironment.ControlServerUrl + "/stub/dcsettings/1").Result;
-        PersistanceHelper.UpdateDCSettings(dcSettings);
+        var dcSettings = TestEnvironment.StoreDCSettings();
         Dc = (string)JObject.Parse(dcSettings)["DomainControllers"][0];
     }
 

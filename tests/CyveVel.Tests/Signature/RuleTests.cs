@@ -46,8 +46,7 @@ public class RuleTests
     /// </summary>
     private static void Rules(string rules, string conditions)
     {
-        TestEnvironment.Init();
-        PersistanceHelper.UpdateDCSettings(new HttpClient().GetStringAsync(TestEnvironment.ControlServerUrl + "/stub/dcsettings/1").Result);
+        TestEnvironment.StoreDCSettings();
         TestEnvironment.Execute(TestEnvironment.AgentDatabase, "DELETE FROM tblRules; DELETE FROM tblRuleConditions; " +
             $"INSERT INTO tblRules (ReferenceId, Type, IsEnabled, Priority, IsLogicalAND, IsStopProcessing, IsAppliedOnTop, SigHtml) VALUES {rules}; " +
             $"INSERT INTO tblRuleConditions (RuleReferenceId, Field, Operator, Value, IsException) VALUES {conditions};");
