@@ -193,10 +193,10 @@ public partial class EntityConfigurationForm : Form
                     // Needs a parameterless constructor; any exception while creating or copying
                     // leaves that control out.
                     var control = (Control)Activator.CreateInstance(item.GetType());
-                    foreach (PropertyDescriptor prop in TypeDescriptor.GetProperties(item))
+                    foreach (PropertyDescriptor prop in TypeDescriptor.GetProperties(item, new Attribute[] { BrowsableAttribute.Yes }))
                     {
                         object value = prop.GetValue(item);
-                        prop.SetValue(control, value);
+                        if (!Equals(value, prop.GetValue(control))) prop.SetValue(control, value);
                     }
                     panel.Controls.Add(control);
                 }

@@ -135,13 +135,13 @@ public class PersistanceHelper
         SentItemServiceSettingDto client = GetEntities(serverModel.ExchangeOrganizationId)?.Entities?.FirstOrDefault();
         if (client != null && client.IsSuccess)
         {
-            // ApiUrl is not in this update, so an existing row keeps its stored URL.
             var cmd = new SQLiteCommand(
-                "Update tblSetting  Set Token=@Param1,  EntityName=@Param3, ExchangeOrganizationId=@Param4, EntitySetting=@Param5 where Id=@Param2");
+                "Update tblSetting  Set Token=@Param1,  EntityName=@Param3, ExchangeOrganizationId=@Param4, ApiUrl=@Param6, EntitySetting=@Param5 where Id=@Param2");
             cmd.Parameters.Add(new SQLiteParameter("@Param1", serverModel.AuthToken));
             cmd.Parameters.Add(new SQLiteParameter("@Param2", client.Id));
             cmd.Parameters.Add(new SQLiteParameter("@Param3", serverModel.EntityName));
             cmd.Parameters.Add(new SQLiteParameter("@Param4", serverModel.ExchangeOrganizationId));
+            cmd.Parameters.Add(new SQLiteParameter("@Param6", serverModel.ApiUrl));
             cmd.Parameters.Add(new SQLiteParameter("@Param5", JsonConvert.SerializeObject(serverModel.EntitySetting)));
             isSuccess = SQLiteHelper.ExecuteUpdateQuery(cmd);
         }

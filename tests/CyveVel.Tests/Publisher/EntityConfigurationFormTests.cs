@@ -126,8 +126,9 @@ public class EntityConfigurationFormTests
         typeof(EntityConfigurationForm).GetMethod("tabEntities_MouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
             .Invoke(form, new object[] { tabs, new MouseEventArgs(MouseButtons.Left, 1, plus.X + 2, plus.Y + 2, 0) });
         Assert.Equal(new[] { "tabPage1", "Entity 1", "+" }, tabs.TabPages.Cast<TabPage>().Select(tab => tab.Text));
-        Assert.Equal(26, tabs.TabPages[0].Controls[0].Controls.Count);
-        Assert.Equal("Connectivity Details", Find<Label>(tabs.TabPages[1], "lblConnectivityDetails").Text);
+        IEnumerable<string> Copied(TabPage tab) => tab.Controls[0].Controls.Cast<Control>().Select(control => $"{control.GetType().Name} {control.Text} {control.Bounds}");
+        Assert.Equal(26, Copied(tabs.TabPages[0]).Count());
+        Assert.Equal(Copied(tabs.TabPages[0]), Copied(tabs.TabPages[1]));
         form.Close();
     }
 

@@ -77,12 +77,13 @@ public class ConfigurationsTests
     public void SaveAddsOrUpdatesByTheTokensOrganizationId()
     {
         Assert.Equal(UtilityMessages.EntityAdded, Window("Contoso", Url, LocalToken(7)).SaveEntity().ErrorDetails);
-        var window = Window("Contoso Ltd", Url, LocalToken(7, "renewed"));
+        var window = Window("Contoso Ltd", "http://localhost:1/", LocalToken(7, "renewed"));
         Assert.Equal(UtilityMessages.EntityUpdated, window.SaveEntity().ErrorDetails);
         Assert.Equal(UtilityMessages.EntityAdded, Window("Fabrikam", Url, LocalToken(8)).SaveEntity().ErrorDetails);
         var stored = SI.PersistanceHelper.GetEntities().Entities;
         Assert.Equal(new[] { "Contoso Ltd", "Fabrikam" }, stored.Select(e => e.EntityName));
         Assert.Equal(LocalToken(7, "renewed"), stored[0].AuthToken);
+        Assert.Equal("http://localhost:1/", stored[0].ApiUrl);
         Assert.Equal("Contoso Ltd", ((ComboBoxItem)window.cmbEntities.SelectedItem).Value);
         Assert.Equal(UtilityMessages.InvalidToken, Window("X", Url, "not a token").SaveEntity().ErrorDetails);
     }
