@@ -66,11 +66,12 @@ namespace CyveVel.Publisher.ConfigUtility.Forms
         }
 
         /// <summary>
-        /// Returns false instead of throwing when the folder or image can't be loaded, leaving the
-        /// previous image in place.
+        /// Returns false instead of throwing when the folder or image can't be loaded; the
+        /// embedded tick or cross then stands in. The replaced image is disposed.
         /// </summary>
         private bool SetIcon(PictureBox pb, StatusDto status)
         {
+            Image previous = pb.Image;
             try
             {
                 string basePath = GetImagesFolderPath();
@@ -86,7 +87,12 @@ namespace CyveVel.Publisher.ConfigUtility.Forms
             }
             catch
             {
+                pb.Image = status.IsSuccess ? Properties.Resources.Tick : Properties.Resources.cross;
                 return false;
+            }
+            finally
+            {
+                previous?.Dispose();
             }
             return true;
         }

@@ -119,26 +119,37 @@ namespace CyveVel.Publisher.ConfigUtility.Forms
         {
             Cursor.Current = Cursors.WaitCursor;
             // Children load on demand. A node with no OU children is queried again on every
-            // selection, and reselecting a node that already has children clears SelectedOUDN.
-            if (e.Node.Nodes.Count == 0)
+            // selection; an OU whose children are loaded is selected all the same. Reselecting
+            // the root, whose path holds no DN, clears SelectedOUDN.
+            if (e.Node.Nodes.Count == 0 || e.Node.Parent != null)
             {
                 DirectoryEntry de = (DirectoryEntry)e.Node.Tag;
 
                 if (de != null)
                 {
-                    SelectedOUDN = de.Path.Substring(de.Path.LastIndexOf('/') + 1);
-                    SelectedOUName = de.Name.Substring(de.Name.IndexOf('=') + 1);
-
-                    if (de.Children != null)
+                    // An OU that can't be read or listed (no rights, connection lost) is reported
+                    // and not chosen.
+                    try
                     {
-                        foreach (DirectoryEntry _de in de.Children)
+                        SelectedOUDN = de.Path.Substring(de.Path.LastIndexOf('/') + 1);
+                        SelectedOUName = de.Name.Substring(de.Name.IndexOf('=') + 1);
+
+                        if (e.Node.Nodes.Count == 0 && de.Children != null)
                         {
-                            if (_de.Name.Contains("OU="))
+                            foreach (DirectoryEntry _de in de.Children)
                             {
-                                TreeNode tn = e.Node.Nodes.Add(_de.Name);
-                                tn.Tag = _de;
+                                if (_de.Name.Contains("OU="))
+                                {
+                                    TreeNode tn = e.Node.Nodes.Add(_de.Name);
+                                    tn.Tag = _de;
+                                }
                             }
                         }
+                    }
+                    catch (Exception ex)
+                    {
+                        SelectedOUDN = "";
+                        MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 }
             }

@@ -80,7 +80,22 @@ public class EntityConfigurationFormTests
         Assert.False(tree.err);
         tree.Show();
         var treeView = Find<TreeView>(tree, "treeView");
-        treeView.SelectedNode = treeView.Nodes[0].Nodes.Cast<TreeNode>().Single(node => node.Text == "OU=Service Accounts");
+        TreeNode Node(string name) => treeView.Nodes[0].Nodes.Cast<TreeNode>().Single(node => node.Text == name);
+
+        // An OU whose child OUs are loaded is chosen when selected again.
+        treeView.SelectedNode = Node("OU=Corp");
+        treeView.SelectedNode = Node("OU=Service Accounts");
+        treeView.SelectedNode = Node("OU=Corp");
+        Assert.Equal(2, Node("OU=Corp").Nodes.Count);
+        Assert.Equal("OU=Corp", tree.SelectedOUDN);
+
+        // An OU that is gone (deleted meanwhile) is reported, not thrown, and not chosen.
+        var gone = treeView.Nodes[0].Nodes.Add("OU=Gone");
+        gone.Tag = new System.DirectoryServices.DirectoryEntry("LDAP://" + Dc + "/OU=Gone", config.Username, config.DecryptedPassword);
+        Assert.Equal(1, CloseMessageBoxes(() => treeView.SelectedNode = gone));
+        Assert.Equal("", tree.SelectedOUDN);
+
+        treeView.SelectedNode = Node("OU=Service Accounts");
         Find<Button>(tree, "button1").PerformClick();
         Assert.Equal(DialogResult.OK, tree.DialogResult);
         form.AddOrganizationalUnit(tree.SelectedOUDN, tree.SelectedOUName);
@@ -157,6 +172,26 @@ public class EntityConfigurationFormTests
         form.btnValidateJWT_Click(null, EventArgs.Empty);
         var status = form.OwnedForms.OfType<ConnectionStatus>().Last();
         return new[] { "lblConnectionMessage", "lblAuthenticationMessage", "lblPasswordMessage" }.Select(name => Find<Label>(status, name).Text).ToArray();
+    }
+
+    /// <summary>
+    /// Runs the action, closing each message box it shows; returns how many it showed.
+    /// </summary>
+    private static int CloseMessageBoxes(Action action)
+    {
+        var closed = 0;
+        using var timer = new System.Windows.Forms.Timer { Interval = 200 };
+        timer.Tick += (sender, e) =>
+        {
+            foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+            {
+                box.Close();
+                closed++;
+            }
+        };
+        timer.Start();
+        action();
+        return closed;
     }
 
     private static string[] Rows(Form form, string listView) =>
