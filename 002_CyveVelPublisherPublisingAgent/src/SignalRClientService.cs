@@ -54,12 +54,12 @@ namespace CyveVel.Publisher.PublisingAgent
 
         protected override async Task ExecuteAsync(CancellationToken stoppingToken)
         {
-            try
+            // Blocks the host thread for 3 seconds before the first connection attempt, which
+            // also delays the rest of host startup.
+            Thread.Sleep(3000);
+            while (!stoppingToken.IsCancellationRequested)
             {
-                // Blocks the host thread for 3 seconds before the first connection attempt, which
-                // also delays the rest of host startup.
-                Thread.Sleep(3000);
-                while (!stoppingToken.IsCancellationRequested)
+                try
                 {
                     jwtToken = PersistanceHelper.GetClientToken();
                     if (!string.IsNullOrEmpty(jwtToken))
@@ -74,11 +74,11 @@ namespace CyveVel.Publisher.PublisingAgent
                         {
                             if (PersistanceHelper.GetServerStatus())
                             {
-                                await Task.Delay(TimeSpan.FromSeconds(10));
+                                await Task.Delay(TimeSpan.FromSeconds(10), stoppingToken);
                                 ClientPublisher.PushMachineNameToHub(Environment.MachineName);
                                 // The SyncNow flag is reset to 0 only after SyncResources returns,
-                                // so if that call throws, the flag stays set and the loop catch
-                                // ends the worker.
+                                // so if that call throws, the flag stays set and the next pass
+                                // tries again.
                                 int SyncNow = RegistryHelper.ReadKey("SyncNow", CyveVelRegistry.AgentRegistryPath).ToInt();
                                 if (SyncNow == 1)
                                 {
@@ -86,11 +86,14 @@ namespace CyveVel.Publisher.PublisingAgent
                                     RegistryHelper.WriteKey("SyncNow", 0, CyveVelRegistry.AgentRegistryPath);
                                 }
                                 ClientPublisher.SyncEntityMbxCount();
-                                // System.Timers handlers run on thread-pool threads, so a tick can
-                                // start while the previous one is still uploading.
+                                // System.Timers handlers run on thread-pool threads; the lock
+                                // keeps a tick from starting while the previous one still uploads.
                                 _timer.Elapsed += (object? sender, System.Timers.ElapsedEventArgs e) =>
                                 {
-                                   PullSignatureAndPushToHub();
+                                    lock (_timer)
+                                    {
+                                        PullSignatureAndPushToHub();
+                                    }
                                 };
                                 _exceptionsTimer.Elapsed += (object? sender, System.Timers.ElapsedEventArgs e) =>
                                 {
@@ -100,23 +103,24 @@ namespace CyveVel.Publisher.PublisingAgent
                             }
                             else
                             {
-                                await Task.Delay(TimeSpan.FromSeconds(10));
+                                await Task.Delay(TimeSpan.FromSeconds(10), stoppingToken);
                             }
                         }
                         else
                         {
-                            await Task.Delay(TimeSpan.FromSeconds(10));
+                            await Task.Delay(TimeSpan.FromSeconds(10), stoppingToken);
                         }
                     }
                     else
                     {
-                        await Task.Delay(TimeSpan.FromSeconds(10));
+                        await Task.Delay(TimeSpan.FromSeconds(10), stoppingToken);
                     }
                 }
-            }
-            catch (Exception ex)
-            {
-                Logger.LogAgentException("Hub Connection", "", "", ex.Message + ex.InnerException?.Message);
+                catch (Exception ex) when (!stoppingToken.IsCancellationRequested)
+                {
+                    Logger.LogAgentException("Hub Connection", "", "", ex.Message + ex.InnerException?.Message);
+                    await Task.Delay(TimeSpan.FromSeconds(10), stoppingToken);
+                }
             }
         }
 
@@ -226,14 +230,15 @@ namespace CyveVel.Publisher.PublisingAgent
         }
 
         /// <summary>
-        /// Only the signature timer is disposed; the exceptions timer is left to its own
-        /// finalization.
+        /// Both timers are disposed when the host disposes the service.
         /// </summary>
-        ~SignalRClientService()
+        public override void Dispose()
         {
             try
             {
                 _timer.Dispose();
+                _exceptionsTimer.Dispose();
+                base.Dispose();
             }
             catch (Exception)
             {

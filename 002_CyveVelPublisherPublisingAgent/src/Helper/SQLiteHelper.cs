@@ -90,8 +90,12 @@ namespace CyveVel.Publisher.PublisingAgent.Helper
                         // Like the exception store version, the statement runs once here and again
                         // during Fill.
                         mycommand.ExecuteNonQuery();
-                        dataadp.SelectCommand = mycommand;
-                        dataadp.Fill(dt);
+                        // Each call fills through its own adapter, so concurrent calls never
+                        // share a command.
+                        using (var adapter = new SQLiteDataAdapter(mycommand))
+                        {
+                            adapter.Fill(dt);
+                        }
                         conn.Close();
                         return dt;
 

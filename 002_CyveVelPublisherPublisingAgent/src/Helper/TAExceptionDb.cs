@@ -25,9 +25,8 @@ namespace CyveVel.Publisher.PublisingAgent.Helper
         private static string GetDbPath()
         {
             string logFolderPath = RegistryHelper.ReadKey("LogFolder", CyveVelRegistry.AgentRegistryPath);
-            // If LogFolder is missing or empty this still yields "\\Exception.db", so the callers'
-            // empty-path checks never fire; the file then resolves against the current drive root.
-            string databaseFile = logFolderPath + "\\Exception.db";
+            // A missing or empty LogFolder gives an empty path, which the callers report.
+            string databaseFile = string.IsNullOrEmpty(logFolderPath) ? "" : logFolderPath + "\\Exception.db";
             return databaseFile;
         }
 
@@ -156,10 +155,12 @@ namespace CyveVel.Publisher.PublisingAgent.Helper
                         // The query is executed once here and again by Fill, so a statement with
                         // side effects runs twice.
                         mycommand.ExecuteNonQuery();
-                        // dataadp is shared static state; concurrent calls overwrite each other's
-                        // SelectCommand.
-                        dataadp.SelectCommand = mycommand;
-                        dataadp.Fill(dt);
+                        // Each call fills through its own adapter, so concurrent calls never
+                        // share a command.
+                        using (var adapter = new SQLiteDataAdapter(mycommand))
+                        {
+                            adapter.Fill(dt);
+                        }
                         conn.Close();
                         return dt;
 

@@ -87,11 +87,11 @@ namespace CyveVel.Publisher.PublisingAgent.HubClient
                                     bool conditionExists = PersistanceHelper.CheckRuleConditionExist(item.ReferenceId);
                                     if (conditionExists)
                                     {
-                                        response.IsSuccess = PersistanceHelper.UpdateRuleCondition(item.ReferenceId, item.RuleReferenceId, item.Field, item.Operator, item.Value, item.IsException);
+                                        response.IsSuccess &= PersistanceHelper.UpdateRuleCondition(item.ReferenceId, item.RuleReferenceId, item.Field, item.Operator, item.Value, item.IsException);
                                     }
                                     else
                                     {
-                                        response.IsSuccess = PersistanceHelper.InsertRuleCondition(item.ReferenceId, item.RuleReferenceId, item.Field, item.Operator, item.Value, item.IsException);
+                                        response.IsSuccess &= PersistanceHelper.InsertRuleCondition(item.ReferenceId, item.RuleReferenceId, item.Field, item.Operator, item.Value, item.IsException);
                                     }
                                 }
                                 //Check and update Body Condition
@@ -272,11 +272,11 @@ namespace CyveVel.Publisher.PublisingAgent.HubClient
                                     bool conditionExists = PersistanceHelper.CheckRuleConditionExist(item.ReferenceId);
                                     if (conditionExists)
                                     {
-                                        response.IsSuccess = PersistanceHelper.UpdateRuleCondition(item.ReferenceId, item.RuleReferenceId, item.Field, item.Operator, item.Value, item.IsException);
+                                        response.IsSuccess &= PersistanceHelper.UpdateRuleCondition(item.ReferenceId, item.RuleReferenceId, item.Field, item.Operator, item.Value, item.IsException);
                                     }
                                     else
                                     {
-                                        response.IsSuccess = PersistanceHelper.InsertRuleCondition(item.ReferenceId, item.RuleReferenceId, item.Field, item.Operator, item.Value, item.IsException);
+                                        response.IsSuccess &= PersistanceHelper.InsertRuleCondition(item.ReferenceId, item.RuleReferenceId, item.Field, item.Operator, item.Value, item.IsException);
                                     }
 
                                 }
@@ -503,7 +503,7 @@ namespace CyveVel.Publisher.PublisingAgent.HubClient
 
                     if (string.IsNullOrEmpty(inputModel.Property))
                     {
-                        inputModel.Property = entityInfo.OrganizationalUnits;
+                        inputModel.Property = entityInfo?.OrganizationalUnits;
                     }
 
                     if (entityInfo != null && entityInfo.DCConfiguration.DomainControllers.Count > 0)
@@ -657,17 +657,18 @@ namespace CyveVel.Publisher.PublisingAgent.HubClient
                         //Remove all existing conditions for the rule
                         if (PersistanceHelper.DeleteAllConditionsForRule(ruleConditionsDto.RuleReferenceId))
                         {
+                            response.IsSuccess = true;
                             foreach (var item in ruleConditionsDto.RuleConditions)
                             {
                                 bool conditionExists = PersistanceHelper.CheckRuleConditionExist(item.ReferenceId);
                                 if (conditionExists)
                                 {
-                                    response.IsSuccess = PersistanceHelper.UpdateRuleCondition(item.ReferenceId, item.RuleReferenceId,
+                                    response.IsSuccess &= PersistanceHelper.UpdateRuleCondition(item.ReferenceId, item.RuleReferenceId,
                                         item.Field, item.Operator, item.Value, item.IsException);
                                 }
                                 else
                                 {
-                                    response.IsSuccess = PersistanceHelper.InsertRuleCondition(item.ReferenceId, item.RuleReferenceId,
+                                    response.IsSuccess &= PersistanceHelper.InsertRuleCondition(item.ReferenceId, item.RuleReferenceId,
                                         item.Field, item.Operator, item.Value, item.IsException);
                                 }
                             }
@@ -729,8 +730,10 @@ namespace CyveVel.Publisher.PublisingAgent.HubClient
                 }
                 catch (Exception ex)
                 {
+                    HubClient.LogExceptionToControlServer("PublishUpdateRuleSignature", ex, "Publishing Agent Client");
                     response.ErrorDetails = ex.Message + ex.InnerException?.Message;
                 }
+                ClientPublisher.NotifyWebPortal(response);
             });
 
             //Update DC Settings API

@@ -43,7 +43,8 @@ public class AgentCommandTests
         Send("IsAgentAlive");
         Assert.Equal("501:0:2:<p>new</p>:new", Rows("select ReferenceId, IsContainBodyCondition, Type, SigHtml, SigText from tblRules where ReferenceId=501"));
         Assert.Equal("602:501,604:502", Rows("select ReferenceId, RuleReferenceId from tblRuleConditions where RuleReferenceId in (501, 502) order by ReferenceId"));
-        Assert.Contains(Calls("NotifyPortal"), c => (string)c["ActionName"] == "PublishDeleteRuleCondition" && (bool)c["IsSuccess"]);
+        Assert.All(new[] { "PublishDeleteRuleCondition", "PublishUpdateRuleSignature" },
+            action => Assert.Contains(Calls("NotifyPortal"), c => (string)c["ActionName"] == action && (bool)c["IsSuccess"]));
         Assert.True((bool)Send("PublishDeleteRule", 501)["IsSuccess"]);
         Assert.Equal("502", Rows("select ReferenceId from tblRules where ReferenceId in (501, 502)"));
         Assert.Equal("604", Rows("select ReferenceId from tblRuleConditions where RuleReferenceId in (501, 502)"));
