@@ -109,10 +109,14 @@ public static class AuditLogHelper
         var result = "::1"; //loopback address (representation of localhost in IPv6)
         try
         {
-            var ipv4 = IPAddress.Parse(DomainController.FindOne(new DirectoryContext(DirectoryContextType.Domain, "project.local")).IPAddress);
+            result = IPAddress.Parse(DomainController.FindOne(new DirectoryContext(DirectoryContextType.Domain, "project.local")).IPAddress).ToString();
         }
-        catch
+        catch (Exception exception)
         {
+            EntityExceptionHelper.LogEntry("GetIPAddress", Common.Shared.Logger.Logging.logType.Error,
+                Common.Shared.Logger.Logging.actType.FileDownload,
+                exception.Message, Common.Shared.Logger.Logging.resType.Error, exception.StackTrace,
+                "Sent Item Service Config. Utility");
         }
 
         return result;

@@ -32,10 +32,11 @@ namespace CyveVel.Services.SI.ConfigUtility.Helpers
             try
             {
                 string imageFolderPath = GetImagesFolderPath();
+                // Image.FromFile keeps the file open until the image is disposed, so the image
+                // replaced is disposed.
+                Image previous = pb.Image;
                 if (isInit)
                 {
-                    // Image.FromFile keeps the file open until the image is disposed, and the
-                    // previous image is not disposed when replaced.
                     pb.Image = Image.FromFile(imageFolderPath + "\\spin.gif");
                     pb.SizeMode = PictureBoxSizeMode.Zoom;
                 }
@@ -51,6 +52,7 @@ namespace CyveVel.Services.SI.ConfigUtility.Helpers
                         pb.Image = Image.FromFile(imageFolderPath + "\\cross.png");
                     }
                 }
+                previous?.Dispose();
             }
             catch
             {

@@ -66,9 +66,9 @@ public class CyveVelServiceClient
     {
         string url = "Auth/ValidateToken";
         HttpResponseMessage response = _serviceClient.PostAsJsonAsync(url, token).Result;
-        StatusDto data = response.Content.ReadAsAsync<StatusDto>().Result;
+        StatusDto data = response.Content.ReadAsAsync<StatusDto>().Result ?? new StatusDto();
         // IsSuccess is taken from the HTTP status, so a body that claims success still reports
-        // failure on an error status.
+        // failure on an error status; an empty body gives a status with no details.
         data.IsSuccess = response.IsSuccessStatusCode;
         return data;
     }
@@ -77,7 +77,7 @@ public class CyveVelServiceClient
     {
         string url = $"Status";
         HttpResponseMessage response = _serviceClient.GetAsync(url).Result;
-        StatusDto data = response.Content.ReadAsAsync<StatusDto>().Result;
+        StatusDto data = response.Content.ReadAsAsync<StatusDto>().Result ?? new StatusDto();
         data.IsSuccess = response.IsSuccessStatusCode;
         return data;
     }

@@ -57,6 +57,14 @@ public class ConfigurationsTests
     }
 
     [Fact]
+    public void ValidateReportsAnErrorAnswerWithoutABodyAsAFailure()
+    {
+        var missing = Url + "/missing/";
+        Assert.Equal(UtilityMessages.UnableToConnect, Window("Contoso", missing, LocalToken(1)).ValidateToken().ErrorDetails);
+        Assert.False(new CyveVelServiceClient(LocalToken(1), missing).ValidateToken(LocalToken(1)).IsSuccess);
+    }
+
+    [Fact]
     public void ValidateWithTheApiUnreachableLogsTheErrorLocally()
     {
         var status = Window("Contoso", "http://127.0.0.1:1", LocalToken(1)).ValidateToken();
