@@ -38,7 +38,7 @@ public partial class EntityConfigurationForm : Form
     #endregion Constructor
 
     #region Events
-    private void tabControl1_HandleCreated(object sender, EventArgs e)
+    private void tabEntities_HandleCreated(object sender, EventArgs e)
     {
         // Sets the minimum tab width to 16 pixels.
         SendMessage(this.tabEntities.Handle, TCM_SETMINTABWIDTH, IntPtr.Zero, (IntPtr)16); // Send message to set tab width
@@ -180,13 +180,13 @@ public partial class EntityConfigurationForm : Form
         if (tabEntities.GetTabRect(lastIndex).Contains(e.Location))
         {
             // Needs an entity tab before "+" whose first control is its panel.
-            var firstTabPannel = tabEntities.TabPages[lastIndex - 1].Controls[0];
+            var previousEntityPanel = tabEntities.TabPages[lastIndex - 1].Controls[0];
             // With tabs [tabPage1, +], lastIndex is 1, giving "Entity 1".
             var tabPage = new System.Windows.Forms.TabPage("Entity " + lastIndex);
-            var panel = new Panel { Dock = firstTabPannel.Dock, Size = firstTabPannel.Size };
+            var panel = new Panel { Dock = previousEntityPanel.Dock, Size = previousEntityPanel.Size };
 
             // Copy each control of the previous entity's panel
-            foreach (Control item in firstTabPannel.Controls)
+            foreach (Control item in previousEntityPanel.Controls)
             {
                 try
                 {

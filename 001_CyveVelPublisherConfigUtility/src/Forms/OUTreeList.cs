@@ -8,33 +8,33 @@ namespace CyveVel.Publisher.ConfigUtility.Forms
     public partial class OUTreeList : Form
     {
         private DirectoryEntry Base;
-        private string[] str;
+        private string[] connectionValues;
         public bool err;
         public string errMsg;
         public string SelectedOUDN;
         public string SelectedOUName;
 
-        public OUTreeList(string[] temp, int iSSL = 0)
+        public OUTreeList(string[] values, int iSSL = 0)
         {
             InitializeComponent();
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.StartPosition = FormStartPosition.CenterParent;
             UtilityHelper.SetFormTheme(mainPanel);
-            Connect(temp, iSSL);
+            Connect(values, iSSL);
         }
 
-        private void Connect(string[] temp, int iSSL)
+        private void Connect(string[] values, int iSSL)
         {
-            str = temp;
+            connectionValues = values;
 
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
             // Expected layout: 0 server, 1 user name, 2 password, 3 a boolean string. A missing
             // index 3 gives an empty string, which Convert.ToBoolean rejects with a
             // FormatException from the constructor.
-            string SvrName = GetValue(str, 0);
-            bool auth = System.Convert.ToBoolean(GetValue(str, 3));
+            string SvrName = GetValue(connectionValues, 0);
+            bool auth = System.Convert.ToBoolean(GetValue(connectionValues, 3));
 
             /* Determine secure connection vs. normal */
             AuthenticationTypes atype = System.Convert.ToBoolean(iSSL) ? AuthenticationTypes.Secure | AuthenticationTypes.SecureSocketsLayer : AuthenticationTypes.Secure | AuthenticationTypes.Signing | AuthenticationTypes.Sealing;
@@ -46,7 +46,7 @@ namespace CyveVel.Publisher.ConfigUtility.Forms
             }
 
             /* Bind to the OU to use as our base */
-            Base = new DirectoryEntry("LDAP://" + SvrName, GetValue(str, 1), GetValue(str, 2), atype);
+            Base = new DirectoryEntry("LDAP://" + SvrName, GetValue(connectionValues, 1), GetValue(connectionValues, 2), atype);
             
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
             
