@@ -79,8 +79,8 @@ namespace CyveVel.Publisher.PublisingAgent
                                 // The SyncNow flag is reset to 0 only after SyncResources returns,
                                 // so if that call throws, the flag stays set and the next pass
                                 // tries again.
-                                int SyncNow = RegistryHelper.ReadKey("SyncNow", CyveVelRegistry.AgentRegistryPath).ToInt();
-                                if (SyncNow == 1)
+                                int syncNow = RegistryHelper.ReadKey("SyncNow", CyveVelRegistry.AgentRegistryPath).ToInt();
+                                if (syncNow == 1)
                                 {
                                     ClientPublisher.SyncResources();
                                     RegistryHelper.WriteKey("SyncNow", 0, CyveVelRegistry.AgentRegistryPath);
@@ -155,13 +155,13 @@ namespace CyveVel.Publisher.PublisingAgent
                 }
                 #endregion
 
-                List<Common.Shared.Models.SentSignatureModel> _lisSentSignature = PersistanceHelper.GetAllSentSignatures();
-                foreach (var sentsign in _lisSentSignature)
+                List<Common.Shared.Models.SentSignatureModel> sentSignatures = PersistanceHelper.GetAllSentSignatures();
+                foreach (var sentSignature in sentSignatures)
                 {
-                    ClientPublisher.UpdateSentSignature(sentsign);
+                    ClientPublisher.UpdateSentSignature(sentSignature);
                     // Each record is removed from the local store only after it has been handed to
                     // the hub, so an exception keeps the rest of the records for a later tick.
-                    PersistanceHelper.DeleteSentSignature(sentsign.Id);
+                    PersistanceHelper.DeleteSentSignature(sentSignature.Id);
                     // Blocks the timer thread for 15 ms per record, so a backlog of 200 records
                     // holds one tick for about 3 seconds.
                     Task.Delay(TimeSpan.FromMilliseconds(15)).Wait();
@@ -213,10 +213,8 @@ namespace CyveVel.Publisher.PublisingAgent
         {
             try
             {
-                List<Common.Shared.Models.TAAgentLogs>? aAgentLogs = TAExceptionDb.GetAgentLogs();
-                // A null result from GetAgentInstance logs throws here and is reported through the
-                // catch.
-                foreach (var item in aAgentLogs)
+                List<Common.Shared.Models.TAAgentLogs>? agentLogs = TAExceptionDb.GetAgentLogs();
+                foreach (var item in agentLogs)
                 {
                     ClientPublisher.PushAgentErrorLogs(item);
                     TAExceptionDb.DeleteExceptionLogs(item.Id);

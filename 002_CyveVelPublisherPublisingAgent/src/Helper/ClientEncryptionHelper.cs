@@ -12,16 +12,15 @@ namespace CyveVel.Publisher.PublisingAgent.Helper
         public static T VerifyAndDecrypt<T>(RequestResponseModel requestModel)
             where T : new()
         {
-            // Despite the variable name, this is the ReceiverKey from the token, used for both
-            // verification and decryption.
-            var privateKey = GetEntityPublicKey();
-            if (string.IsNullOrEmpty(privateKey))
+            // The ReceiverKey from the token, used for both verification and decryption.
+            var receiverKey = GetEntityPublicKey();
+            if (string.IsNullOrEmpty(receiverKey))
             {
                 throw new Exception("VerifyAndDecrypt => Private key not found to encrypt data.");
             }
-            if (ExtensionHelper.ValidateHashedData(requestModel, privateKey))
+            if (ExtensionHelper.ValidateHashedData(requestModel, receiverKey))
             {
-                var retModel = ExtensionHelper.DecryptPayload<T>(requestModel, privateKey);
+                var retModel = ExtensionHelper.DecryptPayload<T>(requestModel, receiverKey);
                 if (retModel == null)
                 {
                     throw new Exception("VerifyAndDecrypt => Unable to decrypt data on client, keys might be invalid.");
@@ -39,16 +38,16 @@ namespace CyveVel.Publisher.PublisingAgent.Helper
         public static string GetEntityPrivateKey()
         {
             var jwt = PersistanceHelper.GetClientToken();
-            var decryptedKey = EncryptionHelper.AESDecrypt(jwt);
-            var serverModel = JWTHelper.DecodeEntityJWT(decryptedKey);
+            var decryptedJwt = EncryptionHelper.AESDecrypt(jwt);
+            var serverModel = JWTHelper.DecodeEntityJWT(decryptedJwt);
             return serverModel.SenderKey;
         }
 
         public static string GetEntityPublicKey()
         {
             var jwt = PersistanceHelper.GetClientToken();
-            var decryptedKey = EncryptionHelper.AESDecrypt(jwt);
-            var serverModel = JWTHelper.DecodeEntityJWT(decryptedKey);
+            var decryptedJwt = EncryptionHelper.AESDecrypt(jwt);
+            var serverModel = JWTHelper.DecodeEntityJWT(decryptedJwt);
             return serverModel.ReceiverKey;
         }
     }

@@ -281,7 +281,6 @@ namespace CyveVel.Publisher.PublisingAgent.Helper
             }
             try
             {
-                object obj = reader[columnName];
                 result = Convert.ToInt32(reader[columnName]) == 1;
             }
             catch (Exception)
@@ -355,7 +354,6 @@ namespace CyveVel.Publisher.PublisingAgent.Helper
                             while (reader.Read())
                             {
                                 var colName = Convert.ToString(reader["name"]);
-                                var colType = Convert.ToString(reader["type"]);
                                 // SQLite column names are case-insensitive, so the comparison is
                                 // too; a null columnName throws here and is caught and logged
                                 // below.

@@ -16,7 +16,7 @@ namespace CyveVel.Publisher.PublisingAgent.Helper
         {
             var result = new RuleTestResultDto();
             // Applying Signature and Disclaimer
-            CyveVelLib.SigEx sigEx = new CyveVelLib.SigEx();
+            CyveVelLib.SigEx sigEx;
             var servicesHelper = new CyveVelLib.ServicesHelper();
             var sigSetting = servicesHelper.GetSetting();
             var dcSetting = JsonConvert.DeserializeObject<CyveVelLib.DCSetting>(sigSetting.DCSetting);
@@ -24,12 +24,12 @@ namespace CyveVel.Publisher.PublisingAgent.Helper
             // Only the first configured domain controller is used; an empty list throws.
             servicesHelper.domainName = dcSetting.DomainControllers[0];
             servicesHelper.userName = dcSetting.Username;
-            servicesHelper.decryptedPassword = CryptoHelper.Decrypt(dcSetting.Password, "<ENCRYPTION_PASSWORD>");
+            servicesHelper.decryptedPassword = CryptoHelper.Decrypt(dcSetting.Password, CryptoHelper.DCSettingPassword);
             servicesHelper.sigSetting = sigSetting;
-            var jsoneEmailDelimiters = JsonConvert.DeserializeObject<EmailDelimiter>(sigSetting.JsonEmailDelimiter);
-            CyveVelLib.Classes.ListUserProperty adLib = new CyveVelLib.Classes.ListUserProperty();
-            adLib.PopulateProperties(mailObj.Sender, servicesHelper.domainName, servicesHelper.userName, servicesHelper.decryptedPassword, dcSetting.SecurityType, dcSetting.IsGCEnabled);
-            servicesHelper.userProperties = adLib;
+            var emailDelimiters = JsonConvert.DeserializeObject<EmailDelimiter>(sigSetting.JsonEmailDelimiter);
+            CyveVelLib.Classes.ListUserProperty userProperties = new CyveVelLib.Classes.ListUserProperty();
+            userProperties.PopulateProperties(mailObj.Sender, servicesHelper.domainName, servicesHelper.userName, servicesHelper.decryptedPassword, dcSetting.SecurityType, dcSetting.IsGCEnabled);
+            servicesHelper.userProperties = userProperties;
             var mailObjJson = JsonConvert.SerializeObject(mailObj);
             var sigRtn = servicesHelper.SignatureEx(mailObjJson);
             sigEx = JsonConvert.DeserializeObject<CyveVelLib.SigEx>(sigRtn);
@@ -65,12 +65,12 @@ namespace CyveVel.Publisher.PublisingAgent.Helper
             servicesHelper.dcSetting = dcSetting;
             servicesHelper.domainName = dcSetting.DomainControllers[0];
             servicesHelper.userName = dcSetting.Username;
-            servicesHelper.decryptedPassword = CryptoHelper.Decrypt(dcSetting.Password, "<ENCRYPTION_PASSWORD>");
+            servicesHelper.decryptedPassword = CryptoHelper.Decrypt(dcSetting.Password, CryptoHelper.DCSettingPassword);
             servicesHelper.sigSetting = sigSetting;
-            var jsoneEmailDelimiters = JsonConvert.DeserializeObject<EmailDelimiter>(sigSetting.JsonEmailDelimiter);
-            ListUserProperty adLib = new();
-            adLib.PopulateProperties(sender, servicesHelper.domainName, servicesHelper.userName, servicesHelper.decryptedPassword, dcSetting.SecurityType, dcSetting.IsGCEnabled, thumbnail);
-            aDUserPropertiesDto.UserProperties = adLib.ADProperties;
+            var emailDelimiters = JsonConvert.DeserializeObject<EmailDelimiter>(sigSetting.JsonEmailDelimiter);
+            ListUserProperty userProperties = new();
+            userProperties.PopulateProperties(sender, servicesHelper.domainName, servicesHelper.userName, servicesHelper.decryptedPassword, dcSetting.SecurityType, dcSetting.IsGCEnabled, thumbnail);
+            aDUserPropertiesDto.UserProperties = userProperties.ADProperties;
             aDUserPropertiesDto.IsSuccess = true;
             return aDUserPropertiesDto;
         }

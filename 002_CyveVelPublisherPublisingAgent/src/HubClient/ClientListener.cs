@@ -23,7 +23,7 @@ namespace CyveVel.Publisher.PublisingAgent.HubClient
                     {
                         PersistanceHelper.UpdateJwtToken("");
                     }
-                    bool isConected = HubClient.DisconnectFromHUB();
+                    HubClient.DisconnectFromHUB();
                 }
                 catch (Exception ex)
                 {
@@ -188,11 +188,11 @@ namespace CyveVel.Publisher.PublisingAgent.HubClient
             {
                 ClientResponseDto response = new ClientResponseDto();
                 response.ActionName = "PublishDeleteBanner";
-                var references = ClientEncryptionHelper.VerifyAndDecrypt<int>(input);
+                var bannerReferenceId = ClientEncryptionHelper.VerifyAndDecrypt<int>(input);
                 try
                 {
-                    response.ReferenceId = references;
-                    response.IsSuccess = PersistanceHelper.DeleteBanner(references);
+                    response.ReferenceId = bannerReferenceId;
+                    response.IsSuccess = PersistanceHelper.DeleteBanner(bannerReferenceId);
                 }
                 catch (Exception ex)
                 {

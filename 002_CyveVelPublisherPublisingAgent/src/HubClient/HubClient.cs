@@ -68,7 +68,6 @@ namespace CyveVel.Publisher.PublisingAgent.HubClient
                         DisconnectFromHUB();
                     }
                 }
-                PersistanceHelper persist = new PersistanceHelper();
                 if (string.IsNullOrEmpty(JWTToken))
                 {
                     JWTToken = PersistanceHelper.GetClientToken();

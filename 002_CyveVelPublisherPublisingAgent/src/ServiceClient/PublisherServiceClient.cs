@@ -31,7 +31,7 @@ namespace CyveVel.Publisher.PublisingAgent.ServiceClient
                 }
                 // The stored token is AES-encrypted; decrypting it gives the JWT whose entity
                 // claims hold the hub URL.
-                var claim = EncryptionHelper.AESDecrypt(token, "AES_KEY_PLACEHOLDER");
+                var claim = EncryptionHelper.AESDecrypt(token, EncryptionHelper.DefaultKey);
                 var entityModel = JWTHelper.DecodeEntityJWT(claim);
                 _baseAddress = entityModel.HubURL.Replace("/ServerNotificationHub", "");
 
@@ -58,7 +58,7 @@ namespace CyveVel.Publisher.PublisingAgent.ServiceClient
             var response = false;
             try
             {
-                var requestUrl = $"/error";
+                var requestUrl = "/error";
                 // Blocks on .Result; any failure, including the 3-minute timeout, is logged and
                 // reported as false.
                 HttpResponseMessage responsemessage = _serviceClient.PostAsJsonAsync(requestUrl, errorDto).Result;
