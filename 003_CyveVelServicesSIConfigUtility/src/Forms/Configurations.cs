@@ -11,7 +11,7 @@ namespace CyveVel.Services.SI.ConfigUtility;
 
 /// <summary>
 /// The utility's main window: the stored entities of the Sent Items service, each with its name,
-/// API URL and Auth Token. Each button runs one job method, which returns the message to show.
+/// API URL and Auth Token. Each button runs one method, which returns the message to show.
 /// </summary>
 public partial class Configurations : Form
 {

@@ -58,10 +58,10 @@ public static class AuditLogHelper
         return true;
     }
 
-    public static void CommitLog(string methodMane, bool isSuccess)
+    public static void CommitLog(string methodName, bool isSuccess)
     {
         var status = isSuccess ? "Success" : "Failed";
-        CommitLog(methodMane, status);
+        CommitLog(methodName, status);
     }
 
     /// <summary>

@@ -26,8 +26,8 @@ public static class EntityExceptionHelper
         {
             if (!string.IsNullOrEmpty(token))
             {
-                var config = new CyveVelServiceClient(token, apiUrl);
-                config.LogErrors(new AppErrorDto
+                var serviceClient = new CyveVelServiceClient(token, apiUrl);
+                serviceClient.LogErrors(new AppErrorDto
                 {
                     ActionName = exceptionDto.MethodName,
                     DateAdded = DateTime.UtcNow,

@@ -8,6 +8,7 @@ using System.Linq;
 using CyveVel.Common.Constants;
 using CyveVel.Common.Shared.Helpers;
 using CyveVel.Common.Shared.Models;
+using CyveVel.Services.SI.ConfigUtility.Constants;
 using Newtonsoft.Json;
 
 #endregion
@@ -163,12 +164,12 @@ public class PersistanceHelper
     public static StatusDto DeleteEntity(string entityName)
     {
         var status = new StatusDto();
-        status.ErrorDetails = "Error occurred while deleting entity.";
+        status.ErrorDetails = UtilityMessages.EntityDeletionError;
         // Removes every row with this name, not just one.
         var cmd = new SQLiteCommand("Delete from tblSetting  where EntityName=@Param1");
         cmd.Parameters.Add(new SQLiteParameter("@Param1", entityName));
         status.IsSuccess = SQLiteHelper.ExecuteUpdateQuery(cmd);
-        if (status.IsSuccess) status.ErrorDetails = "Entity deleted successfully";
+        if (status.IsSuccess) status.ErrorDetails = UtilityMessages.EntityDeleted;
         return status;
     }
 
@@ -180,10 +181,10 @@ public class PersistanceHelper
         var status = new StatusDto();
         try
         {
-            status.ErrorDetails = "Error occurred while deleting entity.";
+            status.ErrorDetails = UtilityMessages.EntityDeletionError;
             var query = "Delete from tblSetting";
             status.IsSuccess = SQLiteHelper.ExecuteUpdateQuery(query);
-            if (status.IsSuccess) status.ErrorDetails = "Entity deleted successfully";
+            if (status.IsSuccess) status.ErrorDetails = UtilityMessages.EntityDeleted;
         }
         catch (Exception ex)
         {

@@ -5,6 +5,7 @@ using Microsoft.Win32;
 using CyveVel.Common.Constants;
 using CyveVel.Common.Shared.Helpers;
 using CyveVel.Common.Shared.Models;
+using CyveVel.Services.SI.ConfigUtility.Constants;
 
 #endregion
 
@@ -23,10 +24,10 @@ public static class RegistryHelper
         var reg = new RegistryDto();
         try
         {
-            var key = Registry.LocalMachine.OpenSubKey(@"Software\CyveVel\Sent Items");
-            reg.AppVersion = GetStringValue(key, "BuildNo");
-            reg.ReleaseDate = GetStringValue(key, "ReleaseDate");
-            reg.IsMultipleEntities = GetBooleanValue(key, "MultipleEntities");
+            var key = Registry.LocalMachine.OpenSubKey(Registrykeys.AppReg);
+            reg.AppVersion = GetStringValue(key, Registrykeys.AppVersion);
+            reg.ReleaseDate = GetStringValue(key, Registrykeys.ReleaseDate);
+            reg.IsMultipleEntities = GetBooleanValue(key, Registrykeys.MultipleEntities);
             key.Close();
         }
         catch (Exception ex)

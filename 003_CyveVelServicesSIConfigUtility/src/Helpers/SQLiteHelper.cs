@@ -16,8 +16,8 @@ namespace CyveVel.Services.SI.ConfigUtility.Helpers
         /// only after a restart; an empty path makes every query method log and fail without
         /// touching the database.
         /// </summary>
-        private static string installPath = CyveVel.Common.Shared.Helpers.RegistryHelper.GetSentItemDatabaseFilePath();
-        public static string DbAddress = "Data Source=" + installPath + ";Version=3;New=True;Compress=True;Read Only= False;datetimeformat=CurrentCulture";
+        private static string databaseFile = CyveVel.Common.Shared.Helpers.RegistryHelper.GetSentItemDatabaseFilePath();
+        public static string DbAddress = "Data Source=" + databaseFile + ";Version=3;New=True;Compress=True;Read Only= False;datetimeformat=CurrentCulture";
 
         /// <summary>
         /// Shared static state: every ExecuteQuery call reuses one adapter by replacing its
@@ -28,7 +28,7 @@ namespace CyveVel.Services.SI.ConfigUtility.Helpers
 
         public static bool ExecuteUpdateQuery(string query)
         {
-            if (!string.IsNullOrEmpty(installPath))
+            if (!string.IsNullOrEmpty(databaseFile))
             {
                 using (SQLiteConnection sqlite_conn = new SQLiteConnection(DbAddress))
                 {
@@ -76,7 +76,7 @@ namespace CyveVel.Services.SI.ConfigUtility.Helpers
         {
             DataTable dat = new DataTable();
 
-            if (!string.IsNullOrEmpty(installPath))
+            if (!string.IsNullOrEmpty(databaseFile))
             {
                 using (SQLiteConnection sqlite_conn = new SQLiteConnection(DbAddress))
                 {
@@ -151,7 +151,7 @@ namespace CyveVel.Services.SI.ConfigUtility.Helpers
         /// </summary>
         public static bool ExecuteUpdateQuery(SQLiteCommand sqlite_cmd)
         {
-            if (!string.IsNullOrEmpty(installPath))
+            if (!string.IsNullOrEmpty(databaseFile))
             {
                 using (SQLiteConnection sqlite_conn = new SQLiteConnection(DbAddress))
                 {

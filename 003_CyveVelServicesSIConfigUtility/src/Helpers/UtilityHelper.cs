@@ -113,7 +113,7 @@ namespace CyveVel.Services.SI.ConfigUtility.Helpers
 
                 // Nothing is shown for a null or empty message, though the tooltip settings are
                 // still changed.
-                toolTip.Show(msg.ToString(), window, 0, 0, delay);
+                toolTip.Show(msg, window, 0, 0, delay);
             }
         }
 
@@ -135,12 +135,12 @@ namespace CyveVel.Services.SI.ConfigUtility.Helpers
 
                 // Matches the exact runtime type name, so subclasses of Button or Label fall
                 // through to the name check.
-                if (CISComparison(type.Name, "button"))
+                if (CISComparison(type.Name, Controls.Button))
                 {
                     control.BackColor = GetButtonBackColor();
                     control.ForeColor = GetButtonForeColor();
                 }
-                else if (CISComparison(type.Name, "label"))
+                else if (CISComparison(type.Name, Controls.Label))
                 {
                     // Bold labels get the dark button colour to stand out as headings; plain ones
                     // get grey.

@@ -56,7 +56,7 @@ public class CyveVelServiceClient
         _serviceClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
         // Each request waits up to three minutes. The calls below block on .Result, so a slow API
         // holds the calling thread for that long.
-        _serviceClient.Timeout = TimeSpan.FromMinutes(03);
+        _serviceClient.Timeout = TimeSpan.FromMinutes(3);
         return true;
     }
 
@@ -75,7 +75,7 @@ public class CyveVelServiceClient
 
     public StatusDto CheckHubStatus()
     {
-        string url = $"Status";
+        string url = "Status";
         HttpResponseMessage response = _serviceClient.GetAsync(url).Result;
         StatusDto data = response.Content.ReadAsAsync<StatusDto>().Result ?? new StatusDto();
         data.IsSuccess = response.IsSuccessStatusCode;

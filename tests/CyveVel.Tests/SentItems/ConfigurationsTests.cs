@@ -11,7 +11,7 @@ using SI = CyveVel.Services.SI.ConfigUtility.Helpers;
 namespace CyveVel.Tests.SentItems;
 
 /// <summary>
-/// The Sent Items utility's window jobs, driven through the methods its buttons call, on the test
+/// The Sent Items utility's window actions, driven through the methods its buttons call, on the test
 /// environment's Sent Items database (emptied before each test).
 /// </summary>
 [Collection("SentItems")]
